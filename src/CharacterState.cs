@@ -1,0 +1,8 @@
+public enum CharacterState
+{
+    Idle,
+    Walking,
+    Trotting,
+    Running,
+    Jumping
+}

@@ -1,0 +1,34 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DataLoader : MonoBehaviour
+{
+    public string[] items;
+
+    IEnumerator Start()
+    {
+        WWW itemsData = new WWW("http://game-backend.example/OddManOut/phpConnection.php");
+        yield return itemsData;
+        string itemsDataString = itemsData.text;
+        print(itemsDataString);
+
+        items = (itemsDataString.Split(';'));
+        print(GetDataValue(items[1], "Name:"));
+        print(GetDataValue(items[1], "Type:"));
+        print(GetDataValue(items[1], "Cost:"));
+        string nameofitem = GetDataValue(items[1], "Name:");
+
+    }
+    string GetDataValue(string data, string index)
+    {
+        string value = data.Substring(data.IndexOf(index) + index.Length);
+        if (value.Contains("|"))
+        {
+            value = value.Remove(value.IndexOf("|"));
+        }
+        return value;
+    }
+    
+}

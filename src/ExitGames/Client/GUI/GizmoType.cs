@@ -1,0 +1,10 @@
+namespace ExitGames.Client.GUI
+{
+    using UnityEngine;
+
+
+    public enum GizmoType
+    {
+       WireSphere, Sphere, WireCube, Cube
+    }
+}

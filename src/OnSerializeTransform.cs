@@ -1,0 +1,9 @@
+/// <summary>Indicates which Transform members should be serialized.</summary>
+public enum OnSerializeTransform
+{
+    OnlyPosition = 0,
+    OnlyRotation = 1,
+    OnlyScale = 2,
+    PositionAndRotation = 3,
+    All = 4,
+}

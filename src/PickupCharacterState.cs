@@ -1,0 +1,8 @@
+public enum PickupCharacterState
+{
+    Idle,
+    Walking,
+    Trotting,
+    Running,
+    Jumping
+}
