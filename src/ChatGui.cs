@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChatGui : MonoBehaviour
+{
+    public string UserName;
+    public Text UserIdText;
+}
