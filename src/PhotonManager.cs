@@ -98,7 +98,7 @@ public class PhotonManager : MonoBehaviour
 
     void OnSceneFinishedLoading(Scene scene, LoadSceneMode mode)
     {
-        if (scene.name == "GameScene")
+        if (scene.name == "GameScene" && this != null)
         {
             PhotonNetwork.Instantiate("Taninty", Vector3.zero, Quaternion.identity, 0);
         }
