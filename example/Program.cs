@@ -28,7 +28,7 @@ for (double last = 0; ; Thread.Sleep(20))
     while (typed.TryDequeue(out string line))
     {
         string[] words = line.Trim().Split(' ', 3);
-        GameObject target = words.Length > 1 ? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == words[1]) : null;
+        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
         if (words[0] == "quit")
         {
             PhotonNetwork.Disconnect();

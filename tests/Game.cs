@@ -61,7 +61,7 @@ public abstract class Game
     }
 
     protected static bool Logged(string text) => log.ToString().Contains(text);
-    protected static GameObject Find(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+    protected static GameObject Find(string name) => GameObject.Find(name);
     protected static string Text(string name) => Find(name).GetComponent<Text>().text;
 
     protected static void Click(string name)

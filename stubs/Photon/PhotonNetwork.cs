@@ -19,6 +19,8 @@ public static class PhotonNetwork
     static readonly Queue<string[]> inbox = new Queue<string[]>();
     static readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     static RoomInfo[] rooms = new RoomInfo[0];
+    static readonly byte[] bytes = new byte[4096];
+    static readonly char[] chars = new char[4096];
     static bool lobbyAsked;
     static int lastViewID;
 
@@ -125,8 +127,6 @@ public static class PhotonNetwork
         if (tcp == null)
             return;
         NetworkStream stream = tcp.GetStream();
-        byte[] bytes = new byte[4096];
-        char[] chars = new char[4096];
         while (stream.DataAvailable)
             received += new string(chars, 0, decoder.GetChars(bytes, 0, stream.Read(bytes, 0, bytes.Length), chars, 0));
         for (int end; (end = received.IndexOf('\n')) >= 0; received = received.Substring(end + 1))

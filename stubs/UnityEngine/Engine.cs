@@ -31,6 +31,9 @@ namespace UnityEngine
         internal bool destroyed, keep, active = true;
         internal override bool dead => destroyed;
 
+        // The active object of that name.
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
         public GameObject(string name)
         {
             this.name = name;
