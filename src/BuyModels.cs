@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -78,6 +79,11 @@ public class BuyModels : MonoBehaviour {
         print(ModelDataString);
 
         Model = ModelDataString.Split(';');
+        if (!string.IsNullOrEmpty(ModelData.error) || !new[] { "Name:", "Coins:", "Gems:", "Level:", "CM0:", "CM1:", "CM2:", "CM3:" }.All(Model[0].Contains))
+        {
+            print(ModelData.error ?? ModelDataString);
+            yield break;
+        }
         string ModelNumber = GetDataValue(Model[0], "Name:");
         stringCoins = GetDataValue(Model[0], "Coins:");
         Coins = int.Parse(stringCoins);

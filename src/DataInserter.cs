@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,6 +36,17 @@ public class DataInserter : MonoBehaviour
         form.AddField("passwordPost", password);
         form.AddField("emailPost", email);
         WWW www = new WWW(CreateUserURL, form);
+        StartCoroutine(ShowLoginWhenCreated(www));
+    }
+
+    IEnumerator ShowLoginWhenCreated(WWW www)
+    {
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            print(www.error + " " + www.text);
+            yield break;
+        }
         LoginPanel.SetActive(true);
         RegisterPanel.SetActive(false);
         LoginPanel.transform.SetAsLastSibling();

@@ -15,6 +15,11 @@ public class DataLoader : MonoBehaviour
         print(itemsDataString);
 
         items = (itemsDataString.Split(';'));
+        if (!string.IsNullOrEmpty(itemsData.error) || items.Length < 2)
+        {
+            print(itemsData.error);
+            yield break;
+        }
         print(GetDataValue(items[1], "Name:"));
         print(GetDataValue(items[1], "Type:"));
         print(GetDataValue(items[1], "Cost:"));

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -70,6 +71,11 @@ public class Login : MonoBehaviour
         yield return ModelData;
         string ModelDataString = ModelData.text;
         Model = ModelDataString.Split(';');
+        if (!string.IsNullOrEmpty(ModelData.error) || !new[] { "Name:", "CM0:", "CM1:", "CM2:", "CM3:" }.All(Model[0].Contains))
+        {
+            print(ModelData.error ?? ModelDataString);
+            yield break;
+        }
         string ModelNumber = GetDataValue(Model[0], "Name:");
         CharacterZero = GetDataValue(Model[0], "CM0:");
         CharacterOne = GetDataValue(Model[0], "CM1:");

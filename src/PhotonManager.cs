@@ -14,6 +14,11 @@ public class PhotonManager : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
         SceneManager.sceneLoaded += OnSceneFinishedLoading;
     }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneFinishedLoading;
+    }
     void Start()
     {
         if (!PhotonNetwork.connected)
@@ -98,7 +103,7 @@ public class PhotonManager : MonoBehaviour
 
     void OnSceneFinishedLoading(Scene scene, LoadSceneMode mode)
     {
-        if (scene.name == "GameScene" && this != null)
+        if (scene.name == "GameScene")
         {
             PhotonNetwork.Instantiate("Taninty", Vector3.zero, Quaternion.identity, 0);
         }

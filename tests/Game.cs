@@ -60,6 +60,23 @@ public abstract class Game
         }
     }
 
+    // Runs the steps with each new web request sent to pages that the web server does not have, until the game prints
+    // the failure.
+    protected static void RunWithPagesMissing(string failure, Action steps = null)
+    {
+        string backend = Environment.GetEnvironmentVariable("BACKEND_URL");
+        Environment.SetEnvironmentVariable("BACKEND_URL", backend + "/gone");
+        try
+        {
+            steps?.Invoke();
+            Run(() => Logged(failure));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("BACKEND_URL", backend);
+        }
+    }
+
     protected static bool Logged(string text) => log.ToString().Contains(text);
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static string Text(string name) => Find(name).GetComponent<Text>().text;
@@ -93,7 +110,7 @@ public abstract class Game
         Type("RegisterPassword", "secret");
         Type("RegisterEmail", user + "@mail.example");
         Click("CreateButton");
-        Run(() => Account(user, a => true));
+        Run(() => Find("RegisterPanel") == null);
     }
 
     protected static void LogIn(string user)

@@ -18,6 +18,11 @@ public class JobTests : Game
         Assert.Null(Find("RegisterPanel"));
         Assert.NotNull(Find("LoginPanel"));
         Assert.True(Account("paul", a => a.Password == "secret" && a.Email == "paul@mail.example"));
+        // A taken name is refused: the panel stays up with the server's answer.
+        Click("CreateAccountButton");
+        Click("CreateButton");
+        Run(() => Logged("The username is empty or taken"));
+        Assert.NotNull(Find("RegisterPanel"));
     }
 
     [Fact]
@@ -37,6 +42,14 @@ public class JobTests : Game
         Assert.Null(Find("LoginPanel"));
         Assert.Equal("quinn", Text("PlayerNameText"));
         Assert.Equal("0", BuyModels.CharacterZeroBought);
+        // The models page failing after the login: the failure is printed and the lobby stays.
+        Start();
+        Type("UsernameInput", "quinn");
+        Type("PasswordInput", "secret");
+        Click("LoginButton");
+        RunWithPagesMissing("400 Bad Request");
+        Assert.Equal("0", BuyModels.CharacterZeroBought);
+        Assert.Null(Find("LoginPanel"));
     }
 
     [Fact]
@@ -93,6 +106,13 @@ public class JobTests : Game
         Click("CloseButton");
         Assert.Null(Find("CharacterSelectPanel"));
         Assert.NotNull(Find("Lobby"));
+        // An answer without the stats (the account is gone): it is printed and nothing throws.
+        Start(user: "rita");
+        lock (web.Accounts)
+            web.Accounts.Remove("rita");
+        Click("CharactersButton");
+        Run(() => Logged("No such user"));
+        Assert.False(Logged("Exception"));
     }
 
     [Fact]
@@ -200,6 +220,8 @@ public class JobTests : Game
     {
         Start();
         Run(() => Logged("CharacterOne\nCharacter\n60000\n"));
+        RunWithPagesMissing("No such user", () => Start());
+        Assert.False(Logged("Exception"));
     }
 
     [Fact]

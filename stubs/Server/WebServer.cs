@@ -61,7 +61,7 @@ public class WebServer
         if (path == "/OddManOut/InsertUser.php")
         {
             if (user == "" || account != null)
-                return "The username is empty or taken";
+                throw new ArgumentException("The username is empty or taken");
             Accounts[user] = new Account { Password = form["passwordPost"], Email = form["emailPost"] };
             return "Account created";
         }

@@ -222,6 +222,9 @@ namespace UnityEngine
 
         static void Kill(GameObject g)
         {
+            foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())
+                if (b.awoken)
+                    Call(b, "OnDestroy");
             g.destroyed = true;
             objects.Remove(g);
             foreach (Transform child in g.transform.children.ToArray())

@@ -32,6 +32,8 @@ namespace UnityEngine.Networking
         protected UnityWebRequest(string url, WWWForm form) => Send(url, form);
 
         public string text { get; private set; } = "";
+        // Null once an answer with a success status is in; else what failed.
+        public string error { get; private set; }
         public bool isDone => done;
 
         async void Send(string url, WWWForm form)
@@ -41,10 +43,13 @@ namespace UnityEngine.Networking
             {
                 HttpResponseMessage answer = form == null ? await client.GetAsync(target) : await client.PostAsync(target, new FormUrlEncodedContent(form.fields));
                 text = await answer.Content.ReadAsStringAsync();
+                if (!answer.IsSuccessStatusCode)
+                    error = (int)answer.StatusCode + " " + answer.ReasonPhrase;
             }
             catch (Exception e)
             {
                 Debug.Log(e.Message);
+                error = e.Message;
             }
             done = true;
         }
