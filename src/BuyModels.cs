@@ -251,7 +251,7 @@ public class BuyModels : MonoBehaviour {
         {
             if (Login.CharacterTwo == "0")
             {
-                if (Coins >= CharacterTwoCost)
+                if (Coins >= CharacterTwoCost || CharacterTwoBought != "0")
                 {
                     if (CharacterTwoBought == "0")
                     {

@@ -106,6 +106,17 @@ public class JobTests : Game
         Click("CloseButton");
         Assert.Null(Find("CharacterSelectPanel"));
         Assert.NotNull(Find("Lobby"));
+        // Character two, bought with nearly all the coins, can then be selected.
+        lock (web.Accounts)
+            web.Accounts["rita"].Coins = 200069;
+        Start(user: "rita");
+        Click("CharactersButton");
+        Run(() => Text("ShopCoins") == "200069");
+        Click("RightButton");
+        Click("RightButton");
+        Click("BuySelectButton");
+        Click("BuySelectButton");
+        Assert.True(Logged("worked"));
         // An answer without the stats (the account is gone): it is printed and nothing throws.
         Start(user: "rita");
         lock (web.Accounts)
