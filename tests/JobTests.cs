@@ -1,4 +1,4 @@
-// One short test a job (../shared/PLAN.md's table), through the example's scenes as a player plays them.
+// One short test for each thing a player does, through the example's scenes as a player plays them.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,7 +8,7 @@ using Xunit;
 public class JobTests : Game
 {
     [Fact]
-    public void Job01_RegisterPanelOpensClosesAndCreatesTheAccount()
+    public void RegisterPanelOpensClosesAndCreatesTheAccount()
     {
         Start();
         Click("CreateAccountButton");
@@ -26,7 +26,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job02_LoginRefusesAWrongPasswordThenOpensTheLobby()
+    public void LoginRefusesAWrongPasswordThenOpensTheLobby()
     {
         Start();
         Register("quinn");
@@ -53,7 +53,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job03_MainShowsLoginOrTheLobbyWithTheStats()
+    public void MainShowsLoginOrTheLobbyWithTheStats()
     {
         Start();
         Assert.NotNull(Find("LoginPanel"));
@@ -69,7 +69,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job04_MainConnectsJoinsTheLobbyAndStartsChatAsTheUser()
+    public void MainConnectsJoinsTheLobbyAndStartsChatAsTheUser()
     {
         Start(user: "nina");
         Run(() => Logged("Joined lobby."));
@@ -79,7 +79,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job05_CharacterShopBrowsesBuysSelectsAndCloses()
+    public void CharacterShopBrowsesBuysSelectsAndCloses()
     {
         Start();
         LogIn("rita");
@@ -127,7 +127,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job06_MatchmakingMakesARoomWaitsForTwoLoadsGameSceneAndSpawnsBoth()
+    public void MatchmakingMakesARoomWaitsForTwoLoadsGameSceneAndSpawnsBoth()
     {
         using Opponent bob = Match("lily");
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
@@ -136,7 +136,7 @@ public class JobTests : Game
 
     // The damage table, round by round: my attack type and body part, his, then my health and his.
     [Fact]
-    public void Job07_DuelIsPlayedByTheRulesOnBothSidesAndWonForFiftyCoins()
+    public void DuelIsPlayedByTheRulesOnBothSidesAndWonForFiftyCoins()
     {
         using Opponent bob = Match("frank");
         GameManager game = GameManager.instance;
@@ -174,7 +174,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job08_RoundThatRunsOutOfTimeGoesOnToTheNext()
+    public void RoundThatRunsOutOfTimeGoesOnToTheNext()
     {
         using Opponent bob = Match("gina");
         Click("ReadyButton");
@@ -185,7 +185,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job09_OpponentWhoLeavesLeavesTheWinInGameAndResetsTheRoomInTheLobby()
+    public void OpponentWhoLeavesLeavesTheWinInGameAndResetsTheRoomInTheLobby()
     {
         Match("hank").Dispose();
         Run(() => Find("WinPanel") != null);
@@ -209,7 +209,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job10_PlayAgainGoesBackToTheLobbyStillLoggedInAndPlaysAgain()
+    public void PlayAgainGoesBackToTheLobbyStillLoggedInAndPlaysAgain()
     {
         Match("jane").Dispose();
         Run(() => Find("WinPanel") != null);
@@ -227,7 +227,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job11_DataLoaderPrintsTheSecondItemsNameTypeAndCost()
+    public void DataLoaderPrintsTheSecondItemsNameTypeAndCost()
     {
         Start();
         Run(() => Logged("CharacterOne\nCharacter\n60000\n"));
@@ -236,7 +236,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job12_RoomStateButtonTogglesVisibleAndInvisible()
+    public void RoomStateButtonTogglesVisibleAndInvisible()
     {
         Start(user: "sam");
         Click("RoomStateButton");
@@ -246,7 +246,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job13_PrivateMessageButtonPrintsOnlineOrOtherMessage()
+    public void PrivateMessageButtonPrintsOnlineOrOtherMessage()
     {
         Start(user: "tom");
         Click("PrivateMessageButton");
@@ -257,7 +257,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job14_LogOutShowsLoginAgain()
+    public void LogOutShowsLoginAgain()
     {
         Start(user: "uma");
         DBManager.LogOut();
@@ -267,8 +267,9 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void Job15_TestObjectClearsSavedPreferences()
+    public void TestObjectClearsSavedPreferences()
     {
+        Start();
         PlayerPrefs.SetInt("totalCoins", 5);
         new GameObject("Test").AddComponent<Test>();
         Engine.Tick(0);
