@@ -84,7 +84,6 @@ public class BuyModels : MonoBehaviour {
             print(ModelData.error ?? ModelDataString);
             yield break;
         }
-        string ModelNumber = GetDataValue(Model[0], "Name:");
         stringCoins = GetDataValue(Model[0], "Coins:");
         Coins = int.Parse(stringCoins);
 

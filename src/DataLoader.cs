@@ -23,7 +23,6 @@ public class DataLoader : MonoBehaviour
         print(GetDataValue(items[1], "Name:"));
         print(GetDataValue(items[1], "Type:"));
         print(GetDataValue(items[1], "Cost:"));
-        string nameofitem = GetDataValue(items[1], "Name:");
 
     }
     string GetDataValue(string data, string index)

@@ -344,7 +344,6 @@ public class GameManager : MonoBehaviour
     public void SetGameInstructions()
     {
         PhotonPlayer player2 = PhotonNetwork.player.GetNext();
-        PhotonPlayer current = PhotonNetwork.player;
 
         GameInstructionsTitle.text = "Object : Be the Last Man Standing.";
         GameInstructionsBody.text = "Attack, Block, or Life Steal from the other player. \n \n You can Attack the head for 3 damage, chest for 2 damage or legs for 1 damage. \n \n If the other player Blocks your attack you will be hit for 2X the damage.\n \n You can also Steal Life from the other player but be careful if the other player blocks your Life Steal you will be damaged 3X the amount you are tring to steal. \n \n";

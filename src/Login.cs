@@ -76,7 +76,6 @@ public class Login : MonoBehaviour
             print(ModelData.error ?? ModelDataString);
             yield break;
         }
-        string ModelNumber = GetDataValue(Model[0], "Name:");
         CharacterZero = GetDataValue(Model[0], "CM0:");
         CharacterOne = GetDataValue(Model[0], "CM1:");
         CharacterTwo = GetDataValue(Model[0], "CM2:");
