@@ -25,7 +25,7 @@ public class GameManager : MonoBehaviour
     public Text GameInstructionsBody;
     public Text GameEnd;
     public Text RemotePlayerText;
-    private static string UpdateStats = "http://gameserver.example/OddManOut/Update.php";
+    private static string UpdateStatsURL = "http://gameserver.example/OddManOut/Update.php";
 
     // Use this for initialization
     void Awake()
@@ -333,7 +333,7 @@ public class GameManager : MonoBehaviour
         form.AddField("usernamePost", username);
         form.AddField("coins", playerCoins);
 
-        WWW www = new WWW(UpdateStats, form);
+        WWW www = new WWW(UpdateStatsURL, form);
     }
 
     public void OnClickReadyButton()

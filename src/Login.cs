@@ -93,9 +93,9 @@ public class Login : MonoBehaviour
 
     }
 
-    string GetDataValue(string data, string index)
+    string GetDataValue(string data, string key)
     {
-        string value = data.Substring(data.IndexOf(index) + index.Length);
+        string value = data.Substring(data.IndexOf(key) + key.Length);
         if (value.Contains("|"))
         {
             value = value.Remove(value.IndexOf("|"));
